@@ -98,7 +98,7 @@ namespace Ixlelin.Framework
                 string strCacheDataKey = dbName + "_" + this._ZZLiveBlock + "_XLiveBlock_Navigator_" + strUID;
                 objAuthorize.ZZLiveBlock = this._ZZLiveBlock;
                 objAuthorize.Trans = this.Trans;
-                string strLaunchIISDir = ZZGeneral.VirtualPath() + "UPl/Launch.ashx";
+                string strLaunchIISDir = "UPl/Launch.ashx";
                 if (objCacheData.ContainsKey(strCacheDataKey))
                 {
                     objStreamData = (StringBuilder)objCacheData[strCacheDataKey];
@@ -185,6 +185,11 @@ namespace Ixlelin.Framework
                                 }
                                 objAuthorize.UID_CODE = strUID;
                                 bool bolAccess = objAuthorize.AccessRight("ACCESS");
+                                if (!bolAccess)
+                                {
+                                    objChildrenRows.MoveNext();
+                                    continue;
+                                }
                                 bufNavigator_Data.AppendLine(string.Format("oApps.push({{Fun:\"{1}\",Icon:\"{2}\",Description:\"{0}\"}});", strCaption, strLink, ZZGeneral.VirtualPath() + "/system/desks/" + strICON_NAME));
                                 bufNavigator_List.Append(string.Format(@"
 										<tr>
@@ -222,6 +227,7 @@ namespace Ixlelin.Framework
             {
                 string strErrMsg = "<HR>Message=[" + ex.Message + "]<HR>Source=[" + ex.Source + "]<HR>StackTrace=[" + ex.StackTrace + "]<HR>TargetSite=[" + ex.TargetSite + "]";
                 ZZTrace.Write(ZFILE_NAME, strErrMsg);
+                HttpContext.Current.Response.StatusCode = 500;
             }
             finally
             {

@@ -23,18 +23,19 @@ namespace Ixlelin.Framework.Tests
                 new SqliteCommand(File.ReadAllText(Path.Combine(AppPath, "App_Data", "schema.sql")) +
                     "INSERT INTO ZUMUTBLM (UID_CODE,RELY_CODE,ORDINAL,LABEL_ID,VURL_CODE,ICON_NAME,ACTIVE_BIT) VALUES" +
                     " ('c1','root',2,'lbl_Office','','',1), ('s1','c1',1,'lbl_Sub','','',1), ('a1','s1',1,'lbl_Mail','','',1)," +
-                    " ('c2','root',1,'lbl_Tools','','',1), ('a2','c2',1,'lbl_Calc','UPl/Calc.ashx','calc.gif',1), ('a3','c2',2,'lbl_Off','','',0)," +
+                    " ('c2','root',1,'lbl_Tools','','',1), ('a2','c2',1,'lbl_Calc','UPl/Calc.ashx','calc.gif',1), ('a3','c2',2,'lbl_Off','','',0), ('a4','c2',3,'lbl_Calc','','',1)," +
                     " ('c3','root',3,'lbl_Old','','',0);" +
                     "INSERT INTO ZULBTBLM VALUES ('lbl_All','en','All'), ('lbl_Office','en','Office'), ('lbl_Tools','de','Werkzeuge'), ('lbl_Tools','en','Tools')," +
-                    " ('lbl_Mail','en','Mail'), ('lbl_Calc','en','Calc');", objConnection).ExecuteNonQuery();
+                    " ('lbl_Mail','en','Mail'), ('lbl_Calc','en','Calc');" +
+                    "INSERT INTO ZURTTBLM VALUES ('B1','a1','ACCESS'), ('B1','a2','ACCESS'), ('B2','a4','ACCESS');", objConnection).ExecuteNonQuery();
             }
         }
 
         //runs UPl/XNavigator.ashx as the host does
-        private static string Get(string strQuery)
+        private static string Get(string strQuery, string strAppVirtualDir = "/")
         {
             StringWriter objOutput = new StringWriter();
-            HttpContext objContext = new HttpContext(new SimpleWorkerRequest("/", AppPath, "UPl/XNavigator.ashx", strQuery, objOutput));
+            HttpContext objContext = new HttpContext(new SimpleWorkerRequest(strAppVirtualDir, AppPath, "UPl/XNavigator.ashx", strQuery, objOutput));
             HttpContext.Current = objContext;
             new XNavigator().ProcessRequest(objContext);
             objContext.Response.Flush();
@@ -59,11 +60,11 @@ namespace Ixlelin.Framework.Tests
         }
 
         [Fact]
-        public void CategoryLinkListsThatCategorysApps()
+        public void CategoryLinkListsThatCategorysAppsUnderAVirtualFolder()
         {
-            string strLink = Matches(Get("t=B1&l=en&d=navtest"), "href=([^>]*)>Office<").Single();
-            Assert.Equal("/UPl/XNavigator.ashx?t=B1&l=en&d=navtest&lnk_MU=c1", strLink);
-            Assert.Equal(new[] { "a1" }, Matches(Get(strLink.Split('?')[1]), @"oApps.push\(\{Fun:""[^""]*UID_CODE=(\w+)"));
+            string strLink = Matches(Get("t=B1&l=en&d=navtest", "/nav"), "href=([^>]*)>Office<").Single();
+            Assert.Equal("/nav/UPl/XNavigator.ashx?t=B1&l=en&d=navtest&lnk_MU=c1", strLink);
+            Assert.Equal(new[] { "/nav/UPl/Launch.ashx?UID_CODE=a1" }, Matches(Get(strLink.Split('?')[1], "/nav"), @"oApps.push\(\{Fun:""([^&]*)"));
         }
 
         [Fact]
