@@ -46,12 +46,10 @@ namespace Ixlelin.Framework
             try
             {
                 Trans = new StreamContext();
-                string strSQL = "";
                 string strUID = "";
                 string strOrdinal = "";
                 string strLink = "";
                 string strCaption = "";
-                string strType = "";
                 string strOtherParams = "";
                 string strMU = "";
                 string dbName = ZZGeneral.XRequest("lnk_DbName");
@@ -92,8 +90,7 @@ namespace Ixlelin.Framework
                 objStackBlock.ZON_CLICK = "";
                 objStackBlock.LANG_NAME = "";
                 objStackBlock.ZUID_LVL = 0;
-                StringBuilder objStreamData = new StringBuilder();
-                objStreamData = ZZGeneral.ReadStream(this.APP_PATH + @"system\templates\MobiNavigator.tpl");
+                StringBuilder objStreamData = ZZGeneral.ReadStream(this.APP_PATH + @"system\templates\MobiNavigator.tpl");
                 Authorize objAuthorize = new Authorize();
                 string strCacheDataKey = dbName + "_" + this._ZZLiveBlock + "_XLiveBlock_Navigator_" + strUID;
                 objAuthorize.ZZLiveBlock = this._ZZLiveBlock;
