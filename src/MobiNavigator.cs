@@ -126,9 +126,9 @@ namespace Ixlelin.Framework
                         objRows.CommandText = "SELECT * FROM ZUMUTBLM WHERE ACTIVE_BIT<>0 AND RELY_CODE ='" + SqlText(strMU) + "'"
                         + " ORDER BY ORDINAL";
                         objRows.Open();
-                        bool flag = true;
+                        bool bolContinue = true;
                         ZZTrace.Write(ZFILE_NAME, objRows.CommandText);
-                        while ((objRows.EOF == false) && flag)
+                        while ((objRows.EOF == false) && bolContinue)
                         {
                             strCaption = objRows.getValue("LABEL_ID");
                             strCaption = strCaption.Trim();
@@ -147,7 +147,7 @@ namespace Ixlelin.Framework
                             }
                             if (objChildrenRows.EOF)
                             {
-                                flag = false;
+                                bolContinue = false;
                                 objChildrenRows.Close();
                                 objChildrenRows.CommandText = "SELECT * FROM ZUMUTBLM WHERE ACTIVE_BIT<>0 AND RELY_CODE ='" + SqlText(strMU) + "'"
                                 + " ORDER BY RELY_CODE,ORDINAL";
