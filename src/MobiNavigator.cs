@@ -47,7 +47,7 @@ namespace Ixlelin.Framework
             {
                 Trans = new StreamContext();
                 string strUID = "";
-                string strOrdinal = "";
+                string strPID = "";
                 string strLink = "";
                 string strCaption = "";
                 string strOtherParams = "";
@@ -76,17 +76,17 @@ namespace Ixlelin.Framework
                 if (strMU != "")
                 {
                     strUID = strMU;
-                    strOrdinal = strMU;
+                    strPID = strMU;
                 }
                 else
                 {
                     strMU = "root";
                     strUID = "root";
-                    strOrdinal = "root";
+                    strPID = "root";
                 }
                 StackBlock objStackBlock;
                 objStackBlock.ZUID_CODE = strUID;
-                objStackBlock.ZPID_CODE = strOrdinal;
+                objStackBlock.ZPID_CODE = strPID;
                 objStackBlock.ZON_CLICK = "";
                 objStackBlock.LANG_NAME = "";
                 objStackBlock.ZUID_LVL = 0;
